@@ -264,8 +264,9 @@ public class CPlayGameService : MonoBehaviour {
     if (authenticated) {
       Social.ShowAchievementsUI();
     } else {
-      // Adds another handler on every call made while signed out, so after several calls one
-      // success opens the screen that many times.
+      // Removes the handler before adding it, so at most one waits and one success opens the
+      // screen once.
+      AuthenticationResult -= OnAuthenticationShowAchievements;
       AuthenticationResult += OnAuthenticationShowAchievements;
       Authenticate();
     }
