@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 using PlayGamesPlatform = GooglePlayGames.PlayGamesPlatform;
@@ -150,11 +151,12 @@ public class CPlayGameService : MonoBehaviour {
 
     // Setup last start
     if (PlayerPrefs.HasKey("lastStart")) {
-      // Parsed with the current culture, the same culture it was written with by ToString.
-      lastStart = DateTime.Parse(PlayerPrefs.GetString("lastStart"));
+      // Parsed with the invariant culture it is written with, so a change of language or region
+      // between sessions reads the same date.
+      lastStart = DateTime.Parse(PlayerPrefs.GetString("lastStart"), CultureInfo.InvariantCulture);
     }
     // Set last game start value, so we can check it next time we play.
-    PlayerPrefs.SetString("lastStart", DateTime.Now.ToString());
+    PlayerPrefs.SetString("lastStart", DateTime.Now.ToString(CultureInfo.InvariantCulture));
   }
 
   /// <summary>
@@ -164,10 +166,10 @@ public class CPlayGameService : MonoBehaviour {
     if (!paused) {
       // Setup last start
       if (PlayerPrefs.HasKey("lastStart")) {
-        lastStart = DateTime.Parse(PlayerPrefs.GetString("lastStart"));
+        lastStart = DateTime.Parse(PlayerPrefs.GetString("lastStart"), CultureInfo.InvariantCulture);
       }
       // Set last game start value, so we can check it next time we play.
-      PlayerPrefs.SetString("lastStart", DateTime.Now.ToString());
+      PlayerPrefs.SetString("lastStart", DateTime.Now.ToString(CultureInfo.InvariantCulture));
     }
   }
 
@@ -179,7 +181,7 @@ public class CPlayGameService : MonoBehaviour {
       return;
     }
 
-    PlayGamesPlatform.DebugLogEnabled = true;
+    PlayGamesPlatform.DebugLogEnabled = Debug.isDebugBuild;
     PlayGamesPlatform.Activate();
     authenticating = true;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -129,13 +130,13 @@ public class GameTests {
 
   [Fact]
   public void FreshHead() {
-    PlayerPrefs.SetString("lastStart", DateTime.Today.AddDays(-1).AddHours(23).ToString());
+    PlayerPrefs.SetString("lastStart", DateTime.Today.AddDays(-1).AddHours(23).ToString(CultureInfo.InvariantCulture));
     CPlayGameService service = SignedIn();
     service.Init();
     Assert.Equal(new[] { "FreshHead" }, Reported(() => service.UnlockLevelAchievement(7)));
     Assert.Empty(Reported(() => service.UnlockLevelAchievement(8)));
 
-    PlayerPrefs.SetString("lastStart", DateTime.Today.AddDays(-2).ToString());
+    PlayerPrefs.SetString("lastStart", DateTime.Today.AddDays(-2).ToString(CultureInfo.InvariantCulture));
     service = SignedIn();
     service.Init();
     Assert.Empty(Reported(() => service.UnlockLevelAchievement(7)));
@@ -143,8 +144,19 @@ public class GameTests {
     File.Delete("PlayerPrefs.txt");
     service = SignedIn();
     service.Init();
-    PlayerPrefs.SetString("lastStart", DateTime.Today.AddDays(-1).AddHours(23).ToString());
+    PlayerPrefs.SetString("lastStart", DateTime.Today.AddDays(-1).AddHours(23).ToString(CultureInfo.InvariantCulture));
     service.SendMessage("OnApplicationPause", false);
     Assert.Equal(new[] { "FreshHead" }, Reported(() => service.UnlockLevelAchievement(7)));
+
+    // A start saved under one region is read back after the device's region changed.
+    CultureInfo culture = CultureInfo.CurrentCulture;
+    try {
+      CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+      new CPlayGameService().Init();
+      CultureInfo.CurrentCulture = new CultureInfo("en-US");
+      new CPlayGameService().Init();
+    } finally {
+      CultureInfo.CurrentCulture = culture;
+    }
   }
 }
